@@ -70,6 +70,8 @@ public class DesktopManagerTests : IDisposable
 		Assert.Equal(0, manager.FindTopWindow("Xmessage", "no window has this title"));
 		Assert.Equal(0, manager.FindTopWindow("xmessage", "notepad"));
 		Assert.Equal(0, manager.FindTopWindow("Xmessage", ""));
+		Start("xmessage", "-title \"\" text");
+		Assert.NotEqual(0, WaitFor(() => manager.FindTopWindow("Xmessage", "")));
 	}
 
 	[Fact]
