@@ -56,7 +56,7 @@ public class DesktopManagerTests : IDisposable
 		Assembly assembly = typeof(DesktopManager).Assembly;
 		string appID = InstallerConstant("strAppID");
 		Assert.Equal(new Guid(appID), assembly.GetCustomAttribute<ApplicationIDAttribute>().Value);
-		Assert.Equal(appID.Trim('{', '}'), InstallerConstant("strAppID_"));
+		Assert.Equal(appID.Trim('{', '}'), InstallerConstant("strAppIDWithoutBraces"));
 		Assert.Contains(assembly.GetCustomAttributes<SecurityRoleAttribute>(), role => role.Role == InstallerConstant("strAppRole"));
 		Assert.Equal(new Guid(InstallerConstant("strCLSID")), typeof(DesktopManager).GUID);
 		Assert.NotEmpty(assembly.GetName().GetPublicKey());
